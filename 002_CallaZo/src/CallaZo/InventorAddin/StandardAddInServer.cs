@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.IO;
 using CallaZo.AddinHelpers;
 using CallaZo.AddinHelpers.Logging;
+using CallaZo.InventorAddin.Data;
 using System.Web;
 using Newtonsoft.Json;
 using System.Collections.Generic;
