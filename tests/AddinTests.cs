@@ -84,18 +84,16 @@ namespace CallaZo.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", programs);
             try
             {
+                bool Loading()
+                {
+                    bool open = false;
+                    host.Run(() => open = Application.OpenForms.OfType<LoadingForm>().Any());
+                    return open;
+                }
+
                 host.Execute("click Turn Brarevel On");
-                bool loading = false;
-                Wait.Until(() =>
-                {
-                    host.Run(() => loading = Application.OpenForms.OfType<LoadingForm>().Any());
-                    return loading;
-                });
-                Wait.Until(() =>
-                {
-                    host.Run(() => loading = Application.OpenForms.OfType<LoadingForm>().Any());
-                    return !loading;
-                });
+                Wait.Until(Loading);
+                Wait.Until(() => !Loading());
                 using (var client = new TcpClient())
                 {
                     client.Connect("localhost", 4000);

@@ -28,7 +28,7 @@ namespace CallaZo.Tests
 
             string[] lines = File.ReadAllLines(LogFileWriter.LogFilePath);
             int start = System.Array.FindLastIndex(lines, line => line.EndsWith("=== Measurement Data (MeasurementData) ==="));
-            IEnumerable<string> block = lines.Skip(start).Take(21).Select(line => line.Substring(line.IndexOf(']') + 2));
+            IEnumerable<string> block = lines.Skip(start).Take(20).Select(line => line.Substring(line.IndexOf(']') + 2));
             Assert.Equal(new[]
             {
                 "=== Measurement Data (MeasurementData) ===",
@@ -40,7 +40,7 @@ namespace CallaZo.Tests
                 "      [0]:", "        CurveType: kCircleCurve", "        Diameter: 0.8",
                 "      [2]:", "        CurveType: kLineCurve", "        Diameter: 0",
                 "=== End Measurement Data ===",
-            }, block.Take(20));
+            }, block);
         }
     }
 }
