@@ -100,7 +100,8 @@ namespace CallaZo.InventorAddin
             if (face.Geometry is Cylinder cylinder)
             {
                 data.Diameter = cylinder.Radius * 2;
-                data.CenterPoint = new Point3D { X = cylinder.BasePoint.X, Y = cylinder.BasePoint.Y, Z = cylinder.BasePoint.Z };
+                Inventor.Point basePoint = cylinder.BasePoint;
+                data.CenterPoint = new Point3D { X = basePoint.X, Y = basePoint.Y, Z = basePoint.Z };
             }
 
             if (face.CreatedByFeature is HoleFeature hole)
