@@ -13,10 +13,12 @@ namespace CallaZo.InventorAddin
             label1.Text = loadingText;
 
             // A missing file leaves the picture blank. FromFile keeps the file locked while the
-            // image exists.
+            // image exists, so the image is disposed with the form.
             if (System.IO.File.Exists(gifPath))
             {
-                pictureBox1.Image = System.Drawing.Image.FromFile(gifPath);
+                var image = System.Drawing.Image.FromFile(gifPath);
+                pictureBox1.Image = image;
+                Disposed += (sender, e) => image.Dispose();
             }
         }
 

@@ -198,7 +198,10 @@ namespace CallaZo.InventorAddin
             {
                 if (File.Exists(iconPath))
                 {
-                    return PictureDispConverter.ToIPictureDisp(Image.FromFile(iconPath));
+                    using (var image = Image.FromFile(iconPath))
+                    {
+                        return PictureDispConverter.ToIPictureDisp(image);
+                    }
                 }
             }
             catch (Exception ex)
