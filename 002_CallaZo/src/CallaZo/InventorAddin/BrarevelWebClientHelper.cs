@@ -14,8 +14,8 @@ namespace CallaZo.InventorAddin
     /// </summary>
     public class BrarevelWebClientHelper
     {
-        private const string LOCALHOST_URL = "http://localhost:4000/receive-data";
-        private const string LOCALHOST_V2_URL = "http://localhost:4000/v2/receive-data";
+        private const string RECEIVE_DATA_URL = "http://localhost:4000/receive-data";
+        private const string RECEIVE_DATA_V2_URL = "http://localhost:4000/v2/receive-data";
         private const string PART_REPLACEMENT_URL = "http://localhost:4000/partReplacement";
         private const string ASSEMBLY_INSPECTION_URL = "http://localhost:4000/assemblyInspection";
         /// <summary>
@@ -24,7 +24,7 @@ namespace CallaZo.InventorAddin
         /// errors.
         /// </summary>
         private const int REQUEST_TIMEOUT_MS = 5000;
-        private const string LOCALHOSTUI_URL = "http://localhost:4000/unminimized";
+        private const string UNMINIMIZED_URL = "http://localhost:4000/unminimized";
         /// <summary>
         /// With isUIrelated true, the same measurement JSON is posted to the unminimized endpoint
         /// instead of receive-data. The general Exception catch must stay after the two specific
@@ -43,10 +43,10 @@ namespace CallaZo.InventorAddin
                 // A new client is created for each call and disposed when the method ends, so no
                 // connection is shared between sends.
                 using var httpClient = new HttpClient() { Timeout = TimeSpan.FromMilliseconds(REQUEST_TIMEOUT_MS) };
-                string endPoint = LOCALHOST_URL;
+                string endPoint = RECEIVE_DATA_URL;
                 if (isUIrelated)
                 {
-                    endPoint = LOCALHOSTUI_URL;
+                    endPoint = UNMINIMIZED_URL;
                 }
 
                 var response = await httpClient.PostAsync(endPoint, content);
@@ -86,14 +86,14 @@ namespace CallaZo.InventorAddin
                 var content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 using var httpClient = new HttpClient() { Timeout = TimeSpan.FromMilliseconds(REQUEST_TIMEOUT_MS) };
-                var response = await httpClient.PostAsync(LOCALHOST_V2_URL, content);
+                var response = await httpClient.PostAsync(RECEIVE_DATA_V2_URL, content);
                 if (response.IsSuccessStatusCode)
                 {
-                    LogFileWriter.Write($"CallaZo : Assembly data sent successfully to - {LOCALHOST_V2_URL} with timeout - {REQUEST_TIMEOUT_MS}");
+                    LogFileWriter.Write($"CallaZo : Assembly data sent successfully to - {RECEIVE_DATA_V2_URL} with timeout - {REQUEST_TIMEOUT_MS}");
                 }
                 else
                 {
-                    LogFileWriter.Write($"CallaZo : Failed to send assembly data to - {LOCALHOST_V2_URL} with timeout - {REQUEST_TIMEOUT_MS}");
+                    LogFileWriter.Write($"CallaZo : Failed to send assembly data to - {RECEIVE_DATA_V2_URL} with timeout - {REQUEST_TIMEOUT_MS}");
                 }
             }
             catch (HttpRequestException ex)
@@ -124,7 +124,7 @@ namespace CallaZo.InventorAddin
                 var response = await httpClient.PostAsync(PART_REPLACEMENT_URL, content);
                 if (response.IsSuccessStatusCode)
                 {
-                    LogFileWriter.Write($"CallaZo : Part replacement request sent successfully to - http://localhost:4000/partReplacement");
+                    LogFileWriter.Write($"CallaZo : Part replacement request sent successfully to - {PART_REPLACEMENT_URL}");
                 }
                 else
                 {
@@ -162,7 +162,7 @@ namespace CallaZo.InventorAddin
                 var response = await httpClient.PostAsync(ASSEMBLY_INSPECTION_URL, content);
                 if (response.IsSuccessStatusCode)
                 {
-                    LogFileWriter.Write($"CallaZo : Assembly inspection request sent successfully to - http://localhost:4000/assemblyInspection");
+                    LogFileWriter.Write($"CallaZo : Assembly inspection request sent successfully to - {ASSEMBLY_INSPECTION_URL}");
                 }
                 else
                 {
