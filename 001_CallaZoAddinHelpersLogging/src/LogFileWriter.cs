@@ -96,12 +96,12 @@ namespace CallaZo.AddinHelpers.Logging
                         WriteLog("INFO", $"  {prop.Name}: null");
                     }
                     // Handle Point3D specially to show X, Y, Z properties
-                    else if (prop.Name == "CenterPoint" && value is not null)
+                    else if (prop.Name == "CenterPoint")
                     {
                         LogPoint3D(prop.Name, value);
                     }
                     // Handle complex objects like HoleInfo
-                    else if (prop.Name == "SelectedHoleInfo" && value is not null)
+                    else if (prop.Name == "SelectedHoleInfo")
                     {
                         LogHoleInfo(prop.Name, value);
                     }
@@ -161,12 +161,12 @@ namespace CallaZo.AddinHelpers.Logging
                         WriteLog("INFO", $"    {prop.Name}: null");
                     }
                     // Handle HoleData specially
-                    else if (prop.Name == "HoleData" && value is not null)
+                    else if (prop.Name == "HoleData")
                     {
                         LogHoleData(value);
                     }
                     // Handle HoleElementsInfo list specially
-                    else if (prop.Name == "HoleElementsInfo" && value is not null)
+                    else if (prop.Name == "HoleElementsInfo")
                     {
                         // A string is also IEnumerable, so a string-typed HoleElementsInfo would
                         // be listed character by character.
