@@ -65,7 +65,7 @@ namespace CallaZo.InventorAddin
             }
             catch (TaskCanceledException)
             {
-                LogFileWriter.Write($"CallaZo :  Request to localhost timed out");
+                LogFileWriter.Write("CallaZo :  Request to localhost timed out");
             }
             catch (Exception ex)
             {
@@ -102,7 +102,7 @@ namespace CallaZo.InventorAddin
             }
             catch (TaskCanceledException)
             {
-                LogFileWriter.Write($"CallaZo : Request to localhost timed out (assembly data)");
+                LogFileWriter.Write("CallaZo : Request to localhost timed out (assembly data)");
             }
             catch (Exception ex)
             {
@@ -137,7 +137,7 @@ namespace CallaZo.InventorAddin
             }
             catch (TaskCanceledException)
             {
-                LogFileWriter.Write($"CallaZo : Request to localhost timed out (part replacement)");
+                LogFileWriter.Write("CallaZo : Request to localhost timed out (part replacement)");
             }
             catch (Exception ex)
             {
@@ -175,7 +175,7 @@ namespace CallaZo.InventorAddin
             }
             catch (TaskCanceledException)
             {
-                LogFileWriter.Write($"CallaZo : Request to localhost timed out (assembly inspection)");
+                LogFileWriter.Write("CallaZo : Request to localhost timed out (assembly inspection)");
             }
             catch (Exception ex)
             {
