@@ -262,7 +262,7 @@ namespace CallaZo.InventorAddin
                 SelectSet selectSet = inventorApp.ActiveDocument.SelectSet;
                 selectSet.Clear();
 
-                // hiliate faces and planes
+                // highlight faces and planes
                 inventorApp.SoftwareMouseHintManager.HintMask = SoftwareMouseHintEnum.kSelectionHint;
                 // Planes pass these filters so they highlight, but only a Face is accepted in
                 // OnSelect.
@@ -296,7 +296,7 @@ namespace CallaZo.InventorAddin
                             {
                                 // The interaction keeps running after this warning, so the user
                                 // can pick again without pressing the button.
-                                MessageBox.Show($"Please select a face, not a component.", "CallaZo - Find Component", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                MessageBox.Show("Please select a face, not a component.", "CallaZo - Find Component", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             }
                         }
                     }
@@ -335,7 +335,7 @@ namespace CallaZo.InventorAddin
                     LogFileWriter.Write("CallaZo : In part mode, wrapping part file in assembly data structure");
 
                     string partPath = inventorApp.ActiveDocument.FullFileName;
-                    string partName = System.IO.Path.GetFileNameWithoutExtension(partPath);
+                    string partName = Path.GetFileNameWithoutExtension(partPath);
 
                     // The single part is placed at the origin with an identity orientation. The
                     // list always has one child, so the check below lets it through even when the
@@ -344,13 +344,13 @@ namespace CallaZo.InventorAddin
                     {
                         AssemblyRoot = partPath,
                         UserInstruction = "",
-                        ChildrenList = new System.Collections.Generic.List<Child>
+                        ChildrenList = new List<Child>
                         {
                             new Child
                             {
                                 Name = partName,
                                 LocalPath = partPath,
-                                Locations = new System.Collections.Generic.List<LocationWrapper>
+                                Locations = new List<LocationWrapper>
                                 {
                                     new LocationWrapper
                                     {
